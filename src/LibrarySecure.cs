@@ -13,7 +13,6 @@ using BrariVan.Core.Security;
 using BrariVan.Core.Localization;
 using BrariVan.Utility.Common;
 using BrariVan.Business.Library;
-using BrariVan.Core.DAO.WorkflowStore;
 using BrariVan.Core.Configuration;
 
 namespace BrariVan.Business.Library.BasicLibraryImpl

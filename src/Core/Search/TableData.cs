@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace BrariVan.Core.Search
+{
+    /// <summary>
+    /// The key values of a table's matching rows.
+    /// </summary>
+    public class TableData : List<object>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace BrariVan.Core.Search
+{
+    public class TableDefinitionCollection : List<TableDefinition>
+    {
+    }
+}
