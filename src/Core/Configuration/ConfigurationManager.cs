@@ -16,7 +16,7 @@ namespace BrariVan.Core.Configuration
 
         private readonly XElement _root;
 
-        public ConfigurationManager(string path)
+        private ConfigurationManager(string path)
         {
             _root = XElement.Load(path);
             ConfigurationSection library = GetSection("Library");
