@@ -34,12 +34,10 @@ namespace BrariVan.Core.DAO.Library
 
         public ResourceAllocationPermission Retrieve(DBSession session, object id)
         {
-            using SqliteCommand command = session.CreateCommand("SELECT CHECKED_OUT FROM LIBRARY WHERE LIB_ID = $id",
-                ("$id", id));
-            object checkedOut = command.ExecuteScalar();
-            if (checkedOut == null)
+            ResourceAllocationPermissionCollection permissions = Get(session, new IdCollection { System.Convert.ToInt32(id) });
+            if (permissions.Count == 0)
                 throw new ObjectNotFoundException("LIBRARY", id);
-            return new ResourceAllocationPermission(System.Convert.ToInt32(id), (long)checkedOut == 0);
+            return permissions[0];
         }
     }
 }
