@@ -27,10 +27,8 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 				{
 					if (!_interceptorClassInitialized)
 					{
-						// The flag is set before the lookup. If the type cannot be resolved, the
-						// exception is thrown once, and later calls silently fall back to
-						// LibraryInterceptor.
-						_interceptorClassInitialized = true;
+						// The flag is set only once the type is resolved, so no caller falls back to
+						// LibraryInterceptor while the lookup runs or after it failed.
 						try
 						{
 							string assemblyQualifiedTypeName = null;
@@ -50,6 +48,7 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 									throw new LibraryException(ErrorCode.ComponentInitializationError, new object[]{"Service Interceptor type: " + assemblyQualifiedTypeName});
 								}
 							}
+							_interceptorClassInitialized = true;
 						}
 						catch (BaseException)
 						{
@@ -81,6 +80,6 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 
 		private static object _interceptorCreationLock = new object();
 		private static Type _interceptorClassReflectedType = null;
-		private static bool _interceptorClassInitialized = false;
+		private static volatile bool _interceptorClassInitialized = false;
 	}
 }

@@ -37,8 +37,8 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 
 
 		/// <summary>
-		/// The finalizer passes false, but Dispose(bool) ignores the flag, so OnDispose and the
-		/// interceptor's OnDispose still run on the finalizer thread.
+		/// The finalizer passes false, so OnDispose and the interceptor's OnDispose do not run on
+		/// the finalizer thread.
 		/// </summary>
 		~LibraryLocal()
 		{
@@ -737,14 +737,17 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 		}
 
 		/// <summary>
-		/// _disposed makes a second Dispose or finalizer call do nothing. Dispose() suppresses
-		/// finalization, so OnDispose normally runs once per instance.
+		/// _disposed makes a second Dispose or finalizer call do nothing. Only Dispose() runs
+		/// OnDispose, so it runs at most once per instance.
 		/// </summary>
 		private void Dispose(bool disposeManagedResources)
 		{
 			if (!_disposed)
 			{
-				OnDispose();
+				if (disposeManagedResources)
+				{
+					OnDispose();
+				}
 
 				_disposed = true;
 			}
@@ -822,9 +825,8 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 			// result stays null unless this call is the first one and the strategy is a singleton.
 			// In that case it was already created and initialised under the lock.
 			BasicLibraryImpl result = null;
-			// Only the thread that reads the configuration sets this. Every later instance records
-			// Undefined as its CreationStrategyType.
-			InstanceCreationStrategyType instCrtStrategyType = InstanceCreationStrategyType.Undefined;
+			// Every instance records the configured strategy as its CreationStrategyType.
+			InstanceCreationStrategyType instCrtStrategyType = ConfigurationManager.DeploymentSpec.InstanceCreationStrategy;
 
 			// Determine instance creation strategy
 			if(!s_isCreationStrategyInitialized)
@@ -859,8 +861,9 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 						throw new LibraryException(ErrorCode.ComponentInitializationError, new object[]{"Library Strategy"});
 					}
 				
-					// If the instance creation strategy is Singleton, do some required initialization
-					if(s_creationStrategy is SingletonInstanceCreationStrategy)
+					// If the instance creation strategy is Singleton, do some required initialization,
+					// unless a thread that held the lock before this one already did it
+					if(s_creationStrategy is SingletonInstanceCreationStrategy && !s_isCreationStrategyInitialized)
 					{
 						// The singleton is initialised only here, on first creation. Later
 						// instances reuse it without calling OnInit again.

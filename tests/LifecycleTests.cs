@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using BrariVan.Business.Library;
+using BrariVan.Business.Library.BasicLibraryImpl;
 using BrariVan.Core.BOM.Library;
+using BrariVan.Core.Configuration;
 using BrariVan.Core.DataAccess;
 using BrariVan.Framework.Component;
 using Xunit;
@@ -52,6 +55,39 @@ namespace BrariVan.Tests
             Assert.IsType<ArgumentNullException>(wrapped.InnerException);
 
             Assert.Throws<ObjectNotFoundException>(() => Library.GetResourceAllocation(Session, -1));
+        }
+
+        [Fact]
+        public void EveryInstanceRecordsTheConfiguredCreationStrategy()
+        {
+            DeploymentSpec spec = ConfigurationManager.Default.DeploymentSpec;
+            StartLibrary(User).Dispose();
+
+            IInstanceCreationStrategy strategy = (IInstanceCreationStrategy)typeof(LibraryLocal)
+                .GetField("s_creationStrategy", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            IComponentImpl impl = (IComponentImpl)strategy.GetInstance(spec.ImplementationClass);
+            Assert.Equal(spec.InstanceCreationStrategy, impl.CreationStrategyType);
+        }
+
+        [Fact]
+        public void AnInterceptorClassThatCannotBeLoadedIsNeverBypassed()
+        {
+            DeploymentSpec spec = ConfigurationManager.Default.DeploymentSpec;
+            FieldInfo initialized = typeof(InterceptorHelper)
+                .GetField("_interceptorClassInitialized", BindingFlags.NonPublic | BindingFlags.Static);
+            string configured = spec.InterceptorClass;
+            spec.InterceptorClass = "BrariVan.NoSuchInterceptor";
+            initialized.SetValue(null, false);
+            try
+            {
+                Assert.Throws<LibraryException>(() => StartLibrary(User));
+                Assert.Throws<LibraryException>(() => StartLibrary(User));
+            }
+            finally
+            {
+                spec.InterceptorClass = configured;
+                initialized.SetValue(null, false);
+            }
         }
     }
 }
