@@ -82,7 +82,7 @@ namespace BrariVan.Core.DAO.Library
             using SqliteCommand command = session.CreateCommand("SELECT LIB_ID, NAME FROM LIBRARY ORDER BY LIB_ID");
             using SqliteDataReader reader = command.ExecuteReader();
             while (reader.Read())
-                infos.Add(new ResourceAllocationInfo(reader.GetInt32(0), reader.IsDBNull(1) ? null : reader.GetString(1)));
+                infos.Add(new ResourceAllocationInfo(reader.GetInt32(0), Text(reader, 1)));
             return infos;
         }
 
