@@ -799,7 +799,7 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 			BasicLibraryImpl implInst = GetImplementationInstance();
 
 			// Inject the secure delegator
-			ILibrarySecureDelegator anSD = new LibrarySecure(implInst);
+			ILibrarySecureDelegator secureDelegator = new LibrarySecure(implInst);
 
 			// Each LibraryLocal gets its own interceptor instance, even when the implementation
 			// behind it is a shared singleton.
@@ -810,7 +810,7 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 
 			// This step must be performed after the above OnInit call since OnInit 
 			// could instantiate new framework objects
-			_interceptor.SecureDelegator = anSD;
+			_interceptor.SecureDelegator = secureDelegator;
 		}
 
 		/// <summary>
@@ -838,7 +838,6 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 					if(!s_isCreationStrategyInitialized)
 					{
 						ImplementationClassName = ConfigurationManager.DeploymentSpec.ImplementationClass;
-						instCrtStrategyType = ConfigurationManager.DeploymentSpec.InstanceCreationStrategy;
 									
 						// Get appropriate default component instance creation strategy type reflected type
 						ConfigurationSection componentFrameworkConf = RampComponentConfiguration.GetComponentFrameworkConfigurationSection(); 
