@@ -704,9 +704,9 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 
             ComponentName componentName = this.CreateComponentName();
 
-            using (global::BrariVan.Core.Security.Security administration = global::BrariVan.Core.Security.SecurityFactory.GetInstance())
+            using (global::BrariVan.Core.Security.Security security = global::BrariVan.Core.Security.SecurityFactory.GetInstance())
             {
-                _generatedComponentCredentials = administration.Authenticate(componentName);
+                _generatedComponentCredentials = security.Authenticate(componentName);
             }
 
             return _generatedComponentCredentials;
