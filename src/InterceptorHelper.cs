@@ -31,9 +31,8 @@ namespace BrariVan.Business.Library.BasicLibraryImpl
 						// LibraryInterceptor while the lookup runs or after it failed.
 						try
 						{
-							string assemblyQualifiedTypeName = null;
 							// Retrieve assembly qualified interceptor class name.
-							assemblyQualifiedTypeName = Library.ConfigurationManager.DeploymentSpec.InterceptorClass;
+							string assemblyQualifiedTypeName = Library.ConfigurationManager.DeploymentSpec.InterceptorClass;
 
 							// Interceptor class parameter has been configured in Service.config
 							if (ValueUtility.IsNotEmptyOrNullString(assemblyQualifiedTypeName))
